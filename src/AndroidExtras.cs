@@ -1,0 +1,56 @@
+using UnityEngine;
+public class AndroidExtras : MonoBehaviour {
+ 
+ /// <summary>
+ /// Subscribing here and unsubscribing in OnDisable keeps a disabled component from getting
+ /// callbacks and stops handlers from being added twice.
+ /// </summary>
+ void OnEnable()
+ {
+ UnityAndroidExtras.onAlertViewButtonClicked += onAlertButtonClicked;
+ UnityAndroidExtras.onAlertViewNegativeButtonClicked += onAlertNegativeButtonClicked;
+ 
+}
+
+ 
+ void OnDisable()
+ {
+ UnityAndroidExtras.onAlertViewButtonClicked -= onAlertButtonClicked;
+ UnityAndroidExtras.onAlertViewNegativeButtonClicked -= onAlertNegativeButtonClicked;
+}
+ 
+ void Start()
+ {
+ UnityAndroidExtras.instance.Init();
+}
+ 
+ void Update()
+ {
+
+}
+ 
+ public void showToast(string text){
+ UnityAndroidExtras.instance.makeToast(text, 1);
+}
+ 
+ public void showAlertDialog(string alertText, string okText)
+ {
+ UnityAndroidExtras.instance.alert(alertText, okText);
+}
+ 
+ public void showAlertDialog(string alertText, string okText, string cancelText)
+ {
+ UnityAndroidExtras.instance.alert(alertText, okText, cancelText);
+}
+ 
+ public void onAlertButtonClicked()
+ {
+ Debug.Log("positive clicked");
+}
+ 
+ public void onAlertNegativeButtonClicked()
+ {
+ Debug.Log("negative clicked");
+}
+ 
+}
