@@ -160,6 +160,7 @@ public class Gun : MonoBehaviour
 		magG.GetComponent<Rigidbody2D> ().isKinematic = true;
 		if (gunInner != null) {
 			targetGunPos = gunInner.transform.localPosition;
+			startGunPos = targetGunPos;
 		}
 	}
 

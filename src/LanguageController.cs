@@ -59,6 +59,13 @@ public class LanguageController : MonoBehaviour
 				"Да",
 				"Yes"
 			}
+		),
+		new Trans (
+			"no",
+			new []{
+				"Нет",
+				"No"
+			}
 		)
 	};
 

@@ -17,6 +17,10 @@ public class ScreenController : MonoBehaviour {
 		instance = this;
 	}
 
+	void Start(){
+		StartCoroutine (waitStart ());
+	}
+
 	/// <summary>
 	/// Waits one frame before filling the popup text and showing the start screen.
 	/// </summary>
