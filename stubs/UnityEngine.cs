@@ -461,7 +461,8 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public bool isKinematic;
-		public float gravityScale = 1, angularVelocity, angle;
+		public float gravityScale = 1, angularVelocity;
+		float angle;
 		public Vector2 velocity;
 
 		// A unit mass: an impulse adds to the velocity, in pixels per second, and to the spin, in degrees per second.
