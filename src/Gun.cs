@@ -231,7 +231,7 @@ public class Gun : MonoBehaviour
 		// second, so a full pull takes about 0.06 s.
 		currentTriggerAngle = Mathf.Clamp (currentTriggerAngle, -35, 0);
 		if (triggerG != null) {
-			triggerG.transform.rotation = Quaternion.Euler (triggerStartRot.x, triggerStartRot.y, currentTriggerAngle);
+			triggerG.transform.rotation = Quaternion.Euler (triggerStartRot.eulerAngles.x, triggerStartRot.eulerAngles.y, currentTriggerAngle);
 		}
 		// Аниматоры слайдера
 		if (sliderAnim) {
@@ -545,8 +545,9 @@ public class Gun : MonoBehaviour
 		if (safeG != null)
 			safeG.transform.localScale = new Vector3 (1, 1, 1);
 
-		// Gun 8 keeps its bolt coroutine running after release so the bolt still cycles.
-		if (currentGun < 8) {
+		// Gun 8 keeps its bolt coroutine running after release so the bolt still cycles; the
+		// cycle's end stops any automatic fire left with it.
+		if (currentGun < 8 || !isSniperReload) {
 			StopAllCoroutines ();
 		}
 

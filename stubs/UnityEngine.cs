@@ -353,6 +353,16 @@ namespace UnityEngine
 			float cy = (float)Math.Cos (y * h), sz = (float)Math.Sin (z * h), cz = (float)Math.Cos (z * h);
 			return new Quaternion { x = cy * sx * cz + sy * cx * sz, y = sy * cx * cz - cy * sx * sz, z = cy * cx * sz - sy * sx * cz, w = cy * cx * cz + sy * sx * sz };
 		}
+
+		/// The degrees that Euler takes, each in 0..360.
+		public Vector3 eulerAngles {
+			get {
+				double d = 180 / Math.PI;
+				Func<double, float> turn = a => (float)((a * d % 360 + 360) % 360);
+				return new Vector3 (turn (Math.Asin (Math.Clamp (2 * (w * x - y * z), -1, 1))),
+					turn (Math.Atan2 (2 * (w * y + x * z), 1 - 2 * (x * x + y * y))), turn (Math.Atan2 (2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
+			}
+		}
 	}
 
 	public struct Color

@@ -103,6 +103,7 @@ public class GameTests : IDisposable {
 		host.Fire (0.05f);
 		Assert.Contains ("bullets 9/10", Run ("wait 1"));
 		Assert.Contains ("bullets 8/10", Run ("fire"));
+		Assert.Contains ("bullets 7/10", Run ("slide", "wait 1"));
 	}
 
 	[Fact]
