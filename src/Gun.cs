@@ -28,7 +28,7 @@ public class Gun : MonoBehaviour
 	public bool isReload;
 
 	// Аниматоры
-	private Quaternion triggerStartRot;
+	private Vector3 triggerStartRot;
 	private float triggerSpeed = 600f, currentTriggerAngle;
 	private float magSpeed = 1500f, magForce;
 	private Vector3 magStartPos, sliderStartPos, sliderTargetPos, boltStartPos, boltTargetPos;
@@ -141,7 +141,7 @@ public class Gun : MonoBehaviour
 
 		// Устанавливаем переменные для анимаций
 		if(triggerG != null) {
-			triggerStartRot = triggerG.transform.rotation;
+			triggerStartRot = triggerG.transform.rotation.eulerAngles;
 		}
 		if (sliderG != null) {
 			sliderStartPos = sliderG.transform.localPosition;
@@ -231,7 +231,7 @@ public class Gun : MonoBehaviour
 		// second, so a full pull takes about 0.06 s.
 		currentTriggerAngle = Mathf.Clamp (currentTriggerAngle, -35, 0);
 		if (triggerG != null) {
-			triggerG.transform.rotation = Quaternion.Euler (triggerStartRot.eulerAngles.x, triggerStartRot.eulerAngles.y, currentTriggerAngle);
+			triggerG.transform.rotation = Quaternion.Euler (triggerStartRot.x, triggerStartRot.y, currentTriggerAngle);
 		}
 		// Аниматоры слайдера
 		if (sliderAnim) {
