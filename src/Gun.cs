@@ -444,14 +444,14 @@ public class Gun : MonoBehaviour
 					glowG.SetActive (true);
 				}
 					
-				int ii = UnityEngine.Random.Range (0, 2);
+				int shotSound = UnityEngine.Random.Range (0, 2);
 				if (silencerG != null) {
 				if (silencerG.transform.localPosition.x == startSilencerPos.x)
-					ii = UnityEngine.Random.Range (2, 4);
+					shotSound = UnityEngine.Random.Range (2, 4);
 				}
 
 				// Выстрел
-				SoundManager.instance.Play (sounds [ii], false, true);
+				SoundManager.instance.Play (sounds [shotSound], false, true);
 
 				if (safeG != null)
 					safeG.transform.localScale = new Vector3 (1, -1, 1);
