@@ -256,7 +256,7 @@ public class Gun : MonoBehaviour
 				}
 
 				if (!isReload) {
-					AddBullet ();
+					SpendBullet ();
 				}
 
 			}
@@ -316,7 +316,7 @@ public class Gun : MonoBehaviour
 				} catch {
 				}
 				if (!isReload) {
-					AddBullet ();
+					SpendBullet ();
 				}
 
 			}
@@ -329,10 +329,10 @@ public class Gun : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Spends one round per slider cycle. Despite the name, the count goes down and is kept within
-	/// 0..maxBullets. At 0 it starts a reload.
+	/// Spends one round per slider cycle. The count is kept within 0..maxBullets. At 0 it starts a
+	/// reload.
 	/// </summary>
-	void AddBullet ()
+	void SpendBullet ()
 	{
 		currentBullets--;
 		currentBullets = Mathf.Clamp (currentBullets, 0, maxBullets);
