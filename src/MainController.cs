@@ -186,7 +186,7 @@ public class MainController : MonoBehaviour {
 
 	public void ShellShot(GameObject shellPos){
 		GameObject shell = shellStack.Get ();
-		shell.transform.position = new Vector3 (shellPos.transform.position.x, shellPos.transform.position.y, shellPos.transform.position.z);
+		shell.transform.position = shellPos.transform.position;
 		shell.SetActive (true);
 		// Impulse is (-0.5, 1.5) * 400 = (-200, 600): up and to the left.
 		shell.GetComponent<Rigidbody2D> ().AddForce (new Vector2 (-0.5f, 1.5f) * bulletSpeed, ForceMode2D.Impulse);
